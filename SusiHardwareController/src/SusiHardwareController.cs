@@ -221,7 +221,7 @@ public class SusiHardwareController
             // All eight bits set gives 255, matching the 0xff mask, so every masked pin gets the
             // same direction.
             DirBits = Convert.ToUInt32("11111111", 2);
-            ret = Susi4.APIs.SusiGPIO.SusiGPIOSetDirection(65536, 0xff, DirBits);
+            ret = Susi4.APIs.SusiGPIO.SusiGPIOSetDirection(Susi4.APIs.SusiGPIO.SUSI_ID_GPIO_BANK(0u), 0xff, DirBits);
             if (ret != 0u)
             {
                 pinstatus = false;
@@ -262,8 +262,7 @@ public class SusiHardwareController
         UInt32 ret;
         UInt32 currentLevel;
 
-        UInt32 getLevelMask = (65536), setMask = 255;
-        ret = Susi4.APIs.SusiGPIO.SusiGPIOGetLevel(getLevelMask, setMask, out currentLevel);
+        ret = Susi4.APIs.SusiGPIO.SusiGPIOGetLevel(Susi4.APIs.SusiGPIO.SUSI_ID_GPIO_BANK(0u), 0xff, out currentLevel);
         // PadLeft keeps a fixed width of eight characters, so index 3 is always bit 4 of the low
         // byte (mask 0x10).
         var binario = Convert.ToString(currentLevel & 0xff, 2).PadLeft(8, '0');
